@@ -130,9 +130,10 @@ namespace UnityEngine
         public const double FrameStep = 0.1;
         public static List<GameObject> Objects = new List<GameObject>();
         public static Action<int> Build;
-        public static int Scene = -1, Pending = -1;
+        public static int Scene = -1;
+        internal static int Pending = -1;
         public static bool Quit;
-        public static double Clock;
+        static double Clock;
         static int frame;
         static List<(double at, int frame, MonoBehaviour owner, IEnumerator routine)> routines = new List<(double, int, MonoBehaviour, IEnumerator)>();
         static List<(double at, GameObject obj)> destroys = new List<(double, GameObject)>();

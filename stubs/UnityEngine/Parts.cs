@@ -159,6 +159,7 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Audio
 {
+    // Sounds.cs and AudioManager.cs only import this namespace.
     public class AudioMixer : Object { }
 }
 
