@@ -134,8 +134,7 @@ namespace UnityEngine
         internal static int Pending = -1;
         public static bool Quit;
         static double Clock;
-        static int frame;
-        static List<(double at, int frame, MonoBehaviour owner, IEnumerator routine)> routines = new List<(double, int, MonoBehaviour, IEnumerator)>();
+        static List<(double at, MonoBehaviour owner, IEnumerator routine)> routines = new List<(double, MonoBehaviour, IEnumerator)>();
         static List<(double at, GameObject obj)> destroys = new List<(double, GameObject)>();
 
         /// <summary>Loads a pending scene, then moves the clock on, resumes due coroutines,
@@ -143,9 +142,8 @@ namespace UnityEngine
         public static void Frame()
         {
             if (Pending >= 0) Load();
-            frame++;
             Clock += FrameStep * Time.timeScale;
-            foreach (var r in routines.Where(r => r.frame < frame && Clock >= r.at - 1e-6).ToList())
+            foreach (var r in routines.Where(r => Clock >= r.at - 1e-6).ToList())
             {
                 routines.Remove(r);
                 if (Objects.Contains(r.owner.gameObject)) Resume(r.owner, r.routine);
@@ -180,7 +178,7 @@ namespace UnityEngine
         internal static void Resume(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine.MoveNext())
-                routines.Add((routine.Current is WaitForSeconds wait ? Clock + wait.seconds : Clock, frame, owner, routine));
+                routines.Add((routine.Current is WaitForSeconds wait ? Clock + wait.seconds : Clock, owner, routine));
         }
 
         internal static void Destroy(GameObject obj, float t) => destroys.Add((Clock + t, obj));
