@@ -252,11 +252,12 @@ public class GameManagerScript : MonoBehaviour
 
     private void InitializeGame()
     {
-        // A run starts at level 1, so the carried-over score stored from a previous run is cleared
-        // here.
+        // A run starts at level 1, so the carried-over score from a previous run, stored and
+        // already loaded by LoadData, is cleared here.
         if (levels == 1)
         {
             PlayerPrefs.SetInt("score", 0);
+            score = 0;
         }
 
         // The slider counts elapsed seconds up to modulo, the round length for this level.
@@ -493,7 +494,7 @@ public class GameManagerScript : MonoBehaviour
             if (cardLeftCount > 0)
             {
                 score += 10000;
-                scoreText.text = (score + 10000).ToString();
+                scoreText.text = score.ToString();
                 cardLeftCount -= 1;
                 // The card is drawn from the real deck so that the CardsLeft recount at the top of
                 // Update agrees with cardLeftCount.
@@ -505,13 +506,15 @@ public class GameManagerScript : MonoBehaviour
                 if (timeValue > 0)
                 {
                     score += 1000;
-                    scoreText.text = (score + 1000).ToString();
+                    scoreText.text = score.ToString();
                     timeValue -= 1;
                 }
                 else 
                 {
                     // Reached only when both the deck and the remaining time are used up, so the
-                    // level is saved and the panel is shown once.
+                    // tallied score and high score are stored, the level is saved and the panel is
+                    // shown once.
+                    UpdateScore();
                     SaveData();
                     scoreIsCounting = false;
                     ShowScores();
@@ -1033,6 +1036,7 @@ public class GameManagerScript : MonoBehaviour
                 if (CardsLeft() == 0)
                 {
                     InstantiateObject(bonusTower, finishPoint.ToString());
+                    score += finishPoint;
                     WinGame();
                 }
 
@@ -1065,6 +1069,7 @@ public class GameManagerScript : MonoBehaviour
                         if (CardsLeft() == 0)
                         {
                             InstantiateObject(bonusTower, finishPoint.ToString());
+                            score += finishPoint;
                             WinGame();
                         }
 

@@ -21,11 +21,13 @@ public class RoundTests : SceneTest
 
     static GameManagerScript Game => Object.FindObjectOfType<GameManagerScript>();
 
-    static void Set(string field, object value) =>
-        typeof(GameManagerScript).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game, value);
+    static FieldInfo Field(string field) => typeof(GameManagerScript).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance);
 
-    static void Lay(int slot, FaceValue value, Suit suit = Suit.Clubs) =>
-        ((List<Card>)typeof(GameManagerScript).GetField("playCards", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game))[slot - 1] = new Card { FaceVal = value, Suit = suit };
+    static void Set(string field, object value) => Field(field).SetValue(Game, value);
+
+    static List<Card> PlayCards => (List<Card>)Field("playCards").GetValue(Game);
+
+    static void Lay(int slot, FaceValue value, Suit suit = Suit.Clubs) => PlayCards[slot - 1] = new Card { FaceVal = value, Suit = suit };
 
     static void Active(FaceValue value, Suit suit = Suit.Diamonds) => Set("aCard", new Card { FaceVal = value, Suit = suit });
 
@@ -39,8 +41,10 @@ public class RoundTests : SceneTest
     [Fact]
     public void RoundDealsThePyramidAndTakesACardOneRankAway()
     {
+        PlayerPrefs.SetInt("score", 50); // left by a run that ended unsent on the name entry
         string screen = Program.Begin(1);
         Assert.Equal("1/10", Shown(screen, "levelsText"));
+        Assert.Equal("0", Shown(screen, "scoreText"));
         Assert.Equal("21", Shown(screen, "lblCardsLeft"));
         Assert.Equal("Player", Shown(screen, "playerName"));
         Assert.All(Enumerable.Range(1, 10), n => Assert.NotEqual("cardSkin", Shown(screen, "card" + n)));
@@ -82,6 +86,7 @@ public class RoundTests : SceneTest
     {
         Program.Begin(1);
         Active(FaceValue.Two);
+        Set("bCard", new Card { FaceVal = FaceValue.Five }); // the bonus pile opened by the third play can't take the queen
         Lay(1, FaceValue.Ace);
         Lay(2, FaceValue.King, Suit.Hearts);
         Lay(3, FaceValue.Two, Suit.Spades);
@@ -144,7 +149,7 @@ public class RoundTests : SceneTest
         Assert.Null(Shown(screen, "bonusCard"));
         Assert.Equal("0", Shown(screen, "lblCombos"));
         Assert.Equal("20", Shown(screen, "lblCardsLeft"));
-        Assert.NotEqual("he8", Shown(screen, "activeCard"));
+        Assert.NotSame(PlayCards[2], Field("aCard").GetValue(Game));
     }
 
     [Fact]
@@ -169,22 +174,30 @@ public class RoundTests : SceneTest
     }
 
     [Fact]
-    public void ClearedPyramidWinsAndTalliesDeckCardsAndSeconds()
+    public void ClearedPyramidWinsAndTalliesTheFinishDeckCardsAndSeconds()
     {
-        Program.Begin(1);
-        Program.Do("wait 5");
-        Active(FaceValue.Five);
-        Lay(1, FaceValue.Six);
-        foreach (int n in Enumerable.Range(2, 27)) Engine.Objects.First(o => o.name == "card" + n).GetComponent<Image>().sprite = null;
+        foreach ((int level, int won) in new[] { (1, 4400 + 80000 + 21 * 10000 + (85 - 6) * 1000), (10, 11600 + 170000 + 16 * 10000 + (40 - 6) * 1000) })
+        {
+            PlayerPrefs.DeleteAll();
+            PlayerPrefs.SetInt("levels", level);
+            Program.Begin(1);
+            Program.Do("wait 5");
+            Active(FaceValue.Five);
+            Lay(1, FaceValue.Six);
+            foreach (int n in Enumerable.Range(2, 27)) Engine.Objects.First(o => o.name == "card" + n).GetComponent<Image>().sprite = null;
 
-        string screen = Program.Do("card 1");
-        Assert.Null(Shown(screen, "pnlScoreText"));
-        Assert.True(Sound("Win_Sound").isPlaying);
-        Assert.False(Sound("BG_Sound").isPlaying);
-        screen = Program.Do("wait 12");
-        Assert.Equal(4400 + 21 * 10000 + (85 - 6) * 1000 + "", Shown(screen, "pnlScoreText"));
-        Assert.Equal("0", Shown(screen, "lblCardsLeft"));
-        Assert.Equal(2, PlayerPrefs.GetInt("levels"));
+            string screen = Program.Do("card 1");
+            Assert.Null(Shown(screen, "pnlScoreText"));
+            Assert.True(Sound("Win_Sound").isPlaying);
+            Assert.False(Sound("BG_Sound").isPlaying);
+            screen = Program.Do("wait 12");
+            Assert.Equal(won + "", Shown(screen, "pnlScoreText"));
+            Assert.Equal(won + "", Shown(screen, "pnlHighscoreText"));
+            Assert.Equal("0", Shown(screen, "lblCardsLeft"));
+            Assert.Equal(won, PlayerPrefs.GetInt("score"));
+            Assert.Equal(level == 1 ? 2 : 10, PlayerPrefs.GetInt("levels"));
+            Assert.Equal(level == 1 ? 0 : won, PlayerPrefs.GetInt("heighscore"));
+        }
     }
 
     [Fact]
