@@ -296,7 +296,6 @@ public class GameManagerScript : MonoBehaviour
         bCard = null;
 
         playCards.Clear();
-        Card aux = null;
 
         playDeck = new Deck();
         playerCards = new[] { card1, card2, card3, card4, card5, card6, card7, card8, card9, card10, card11, card12, card13, card14, card15, card16, card17, card18, card19, card20, card21, card22, card23, card24, card25, card26, card27, card28 };
@@ -325,7 +324,7 @@ public class GameManagerScript : MonoBehaviour
         // pile as the level rises: 1 card on level 1, 6 on level 10.
         for (int del = 0; del < deckCardCount; del++)
         {
-            aux = playDeck.Draw();
+            playDeck.Draw();
         }
 
         Card activeCardToPlay = playDeck.Draw();
@@ -935,11 +934,9 @@ public class GameManagerScript : MonoBehaviour
     private void InstantiateObject(GameObject obj, string textResult)
     {
         GameObject Obj;
-        Text result = null;
         Obj = Instantiate(obj, transform.position, transform.rotation);
         Obj.transform.SetParent(GameObject.FindGameObjectWithTag("canvas").transform, false);
-        result = Obj.GetComponentInChildren<Text>();
-        result.text = textResult;
+        Obj.GetComponentInChildren<Text>().text = textResult;
         Destroy(Obj, 1f);
 
     }
@@ -1254,7 +1251,6 @@ public class GameManagerScript : MonoBehaviour
         FindObjectOfType<AudioManager>().Stop("BG_Sound");
         FindObjectOfType<AudioManager>().Play("Win_Sound");
         sliderIsActive = false;
-        timeValue = modulo - (int)slider.value;
         // From here Update counts the bonus down and shows the panel once the count is done.
         scoreIsCounting = true;
     }

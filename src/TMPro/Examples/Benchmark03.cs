@@ -27,7 +27,7 @@ namespace TMPro.Examples
                 {
                     GameObject go = new GameObject();
                     go.transform.position = new Vector3(0, 0, 0);
-                    TextMeshPro textMeshComponent = go.AddComponent<TextMeshPro>() as TextMeshPro;
+                    TextMeshPro textMeshComponent = go.AddComponent<TextMeshPro>();
                     textMeshComponent.alignment = TextAlignmentOptions.Center;
                     textMeshComponent.fontSize = 96;
                     textMeshComponent.text = "@";
