@@ -132,13 +132,13 @@ public class GameManagerScript : MonoBehaviour
 
     /// <summary>
     /// The order matters. LoadLevels sets levels, which LoadData's switch reads. LoadData sets
-    /// modulo and deckCardCount, which InitializeGame and NewGame then use. The card images must be
-    /// found before DealsCards and NewGame touch them.
+    /// roundSeconds and deckCardCount, which InitializeGame and NewGame then use. The card images
+    /// must be found before DealsCards and NewGame touch them.
     /// </summary>
     private void Start()
     {
         ads.RequestInterstitial();
-        check = false;
+        delayIsRunning = false;
         sliderIsActive = true;
         LoadLevels();
         deckCard1 = GameObject.FindGameObjectWithTag("deckCard1").GetComponent<Image>();
@@ -260,8 +260,8 @@ public class GameManagerScript : MonoBehaviour
             score = 0;
         }
 
-        // The slider counts elapsed seconds up to modulo, the round length for this level.
-        slider.maxValue = modulo;
+        // The slider counts elapsed seconds up to roundSeconds, the round length for this level.
+        slider.maxValue = roundSeconds;
         combos = 0;
         sp = 0;
         he = 0;
@@ -346,8 +346,9 @@ public class GameManagerScript : MonoBehaviour
 
     /// <summary>
     /// Loads the stored score and high score, then the difficulty table for the current level. Each
-    /// step down a level gives a shorter round (modulo falls by 5), a larger reward and penalty,
-    /// and more discarded deck cards. A levels value outside 1 to 10 leaves all of these at zero.
+    /// step down a level gives a shorter round (roundSeconds falls by 5), a larger reward and
+    /// penalty, and more discarded deck cards. A levels value outside 1 to 10 leaves all of these
+    /// at zero.
     /// </summary>
     private void LoadData()
     {
@@ -357,7 +358,7 @@ public class GameManagerScript : MonoBehaviour
         switch (levels)
         {
             case 1:
-                modulo = 85;
+                roundSeconds = 85;
                 plusPoint = 4400;
                 minusPoint = 8000;
                 towerPoint = 32000;
@@ -366,7 +367,7 @@ public class GameManagerScript : MonoBehaviour
                 deckCardCount = 1;
                 break;
             case 2:
-                modulo = 80;
+                roundSeconds = 80;
                 plusPoint = 5200;
                 minusPoint = 10000;
                 towerPoint = 36000;
@@ -375,7 +376,7 @@ public class GameManagerScript : MonoBehaviour
                 deckCardCount = 2;
                 break;
             case 3:
-                modulo = 75;
+                roundSeconds = 75;
                 plusPoint = 6000;
                 minusPoint = 12000;
                 towerPoint = 40000;
@@ -384,7 +385,7 @@ public class GameManagerScript : MonoBehaviour
                 deckCardCount = 2;
                 break;
             case 4:
-                modulo = 70;
+                roundSeconds = 70;
                 plusPoint = 6800;
                 minusPoint = 14000;
                 towerPoint = 44000;
@@ -393,7 +394,7 @@ public class GameManagerScript : MonoBehaviour
                 deckCardCount = 3;
                 break;
             case 5:
-                modulo = 65;
+                roundSeconds = 65;
                 plusPoint = 7600;
                 minusPoint = 16000;
                 towerPoint = 48000;
@@ -402,7 +403,7 @@ public class GameManagerScript : MonoBehaviour
                 deckCardCount = 3;
                 break;
             case 6:
-                modulo = 60;
+                roundSeconds = 60;
                 plusPoint = 8400;
                 minusPoint = 18000;
                 towerPoint = 52000;
@@ -411,7 +412,7 @@ public class GameManagerScript : MonoBehaviour
                 deckCardCount = 4;
                 break;
             case 7:
-                modulo = 55;
+                roundSeconds = 55;
                 plusPoint = 9200;
                 minusPoint = 20000;
                 towerPoint = 56000;
@@ -420,7 +421,7 @@ public class GameManagerScript : MonoBehaviour
                 deckCardCount = 4;
                 break;
             case 8:
-                modulo = 50;
+                roundSeconds = 50;
                 plusPoint = 10000;
                 minusPoint =22000;
                 towerPoint = 60000;
@@ -429,7 +430,7 @@ public class GameManagerScript : MonoBehaviour
                 deckCardCount = 5;
                 break;
             case 9:
-                modulo = 45;
+                roundSeconds = 45;
                 plusPoint = 10800;
                 minusPoint = 24000;
                 towerPoint = 64000;
@@ -438,7 +439,7 @@ public class GameManagerScript : MonoBehaviour
                 deckCardCount = 5;
                 break;
             case 10:
-                modulo = 40;
+                roundSeconds = 40;
                 plusPoint = 11600;
                 minusPoint = 26000;
                 towerPoint = 68000;
@@ -451,9 +452,9 @@ public class GameManagerScript : MonoBehaviour
 
     private void Update()
     {
-        // check stays true while a TimeDelay coroutine waits, so time rises by about one per
-        // second and not once per frame.
-        if (!check)
+        // delayIsRunning stays true while a TimeDelay coroutine waits, so time rises by about one
+        // per second and not once per frame.
+        if (!delayIsRunning)
         {
             StartCoroutine(TimeDelay());
         }
@@ -477,9 +478,9 @@ public class GameManagerScript : MonoBehaviour
         highscoreText.text = heighscore.ToString();
         lblCombos.text = combos.ToString();
 
-        // The round is lost one second before the slider reaches modulo. LoseGame clears
+        // The round is lost one second before the slider reaches roundSeconds. LoseGame clears
         // sliderIsActive, so this fires only once.
-        if (sliderIsActive && slider.value == modulo - 1)
+        if (sliderIsActive && slider.value == roundSeconds - 1)
         {
             LoseGame();
             SaveData();
@@ -527,10 +528,10 @@ public class GameManagerScript : MonoBehaviour
     /// </summary>
     IEnumerator TimeDelay()
     {
-        check = true;
+        delayIsRunning = true;
         time += 1;
         yield return new WaitForSeconds(1.0f);
-        check = false;
+        delayIsRunning = false;
     }
 
     /// <summary>
@@ -1245,9 +1246,9 @@ public class GameManagerScript : MonoBehaviour
 
     private void WinGame()
     { 
-        // timeValue is the number of whole seconds left. On level 1 (modulo 85), a win at 40
+        // timeValue is the number of whole seconds left. On level 1 (roundSeconds 85), a win at 40
         // seconds leaves 45 seconds, worth 45000 points in the Update tally.
-        timeValue = modulo - (int)slider.value;
+        timeValue = roundSeconds - (int)slider.value;
         FindObjectOfType<AudioManager>().Stop("BG_Sound");
         FindObjectOfType<AudioManager>().Play("Win_Sound");
         sliderIsActive = false;
@@ -1317,7 +1318,7 @@ public class GameManagerScript : MonoBehaviour
     private Card aCard, bCard;
     private int levels, score, heighscore, comboplus, timeValue;
     private int combos;
-    private int modulo, plusPoint, minusPoint, towerPoint, flushPoint, finishPoint;
+    private int roundSeconds, plusPoint, minusPoint, towerPoint, flushPoint, finishPoint;
     private int deckCardCount, cardLeftCount;
     public GameObject scorePanel, minus, plus, bonusTower, sprades, hearts, clubs, diamonds;
     private Animator anim1, anim2, anim3, anim4, anim5, anim6, anim7, anim8, anim9, anim10;
@@ -1337,7 +1338,7 @@ public class GameManagerScript : MonoBehaviour
     public Sprite sp1, sp2, sp3, sp4, sp5, sp6, sp7, sp8, sp9, sp10, spj, spk, spq;
     public GameObject pauseMenu;
     private int time;
-    private bool check;
+    private bool delayIsRunning;
     private bool sliderIsActive, scoreIsCounting;
     public AddMob ads;
 
