@@ -604,15 +604,15 @@ public class GameManagerScript : MonoBehaviour
     /// </summary>
     int CardsLeft()
     {
-        int empty = 0;
+        int left = 0;
         for (int i = playerCards.Length - 1; i >= 0; i--)
         {
             if (playerCards[i].sprite != null)
             {
-                empty++;
+                left++;
             }
         }
-        return empty;
+        return left;
     }
 
     void LoadCardSkinImages()
@@ -1097,20 +1097,20 @@ public class GameManagerScript : MonoBehaviour
             int nextCard = (int)c.FaceVal;
             int activeCard = (int)aCard.FaceVal;
 
-            int ai = activeCard + 1;
-            int id = activeCard - 1;
+            int rankAbove = activeCard + 1;
+            int rankBelow = activeCard - 1;
 
-            if (id == 1)
+            if (rankBelow == 1)
             {
-                id = 14;
+                rankBelow = 14;
             }
 
-            if (ai == 15)
+            if (rankAbove == 15)
             {
-                ai = 2;
+                rankAbove = 2;
             }
 
-            if (id == nextCard || ai == nextCard)
+            if (rankBelow == nextCard || rankAbove == nextCard)
             {
                 return 1;
             }
@@ -1127,22 +1127,22 @@ public class GameManagerScript : MonoBehaviour
         if (c.IsCardUp)
         {
             int nextCard = (int)c.FaceVal;
-            int activeCard = (int)bCard.FaceVal;
+            int bonusCard = (int)bCard.FaceVal;
 
-            int ai = activeCard + 1;
-            int id = activeCard - 1;
+            int rankAbove = bonusCard + 1;
+            int rankBelow = bonusCard - 1;
 
-            if (id == 1)
+            if (rankBelow == 1)
             {
-                id = 14;
+                rankBelow = 14;
             }
 
-            if (ai == 15)
+            if (rankAbove == 15)
             {
-                ai = 2;
+                rankAbove = 2;
             }
 
-            if (id == nextCard || ai == nextCard)
+            if (rankBelow == nextCard || rankAbove == nextCard)
             {
                 return 1;
             }
