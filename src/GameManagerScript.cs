@@ -305,7 +305,7 @@ public class GameManagerScript : MonoBehaviour
 
         LoadCardSkinImages();
 
-        for (int c = 0; c < 28; c++)
+        for (int c = 0; c < playerCards.Length; c++)
         {
             Card aC = playDeck.Draw();
 
